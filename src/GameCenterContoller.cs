@@ -11,7 +11,7 @@ public class GameCenterContoller : MonoBehaviour
 
     void Start()
     {
-
+        Social.localUser.Authenticate(ProcessAuthentication);
     }
 
     private void ProcessAuthentication(bool success)

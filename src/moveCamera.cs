@@ -17,7 +17,7 @@ public class moveCamera : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        player = GameObject.FindGameObjectWithTag("Player");
+        player = GameObject.FindGameObjectWithTag("player");
         setupAudio();
 
         //only play music if mute is off.

@@ -54,6 +54,7 @@ public class pausedInterface : MonoBehaviour
 
     private void Update()
     {
+        processTvosControls();
     }
 
     /// <summary>

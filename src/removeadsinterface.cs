@@ -120,8 +120,8 @@ public class removeadsinterface : MonoBehaviour {
 	
 	private void showLoading()
 	{
-		// A new overlay is created each time; hideLoading only hides it, so the non-null loading
-		// field is what blocks further buy or restore presses.
+		// A new overlay is created each time; while one is on screen the non-null loading field
+		// blocks further buy or restore presses, until hide() fades it out and destroys it.
 		loading = Instantiate(loadingPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 		loading.transform.SetParent(transform.gameObject.transform,false);
 		loading.GetComponent<loadingui>().showAsLoading();
@@ -133,7 +133,7 @@ public class removeadsinterface : MonoBehaviour {
 	}
 	
 	private void Update() {
-		
+		processTvosControls();
 	}
 	
 	private void processTvosControls()
@@ -173,8 +173,8 @@ public class removeadsinterface : MonoBehaviour {
 	public void buyButtonPushed()
 	{
 		
-		// Any existing overlay, even a hidden one, makes this return, so after the first load a
-		// second purchase attempt is ignored.
+		// An overlay still on screen makes this return; once it has faded out and been destroyed,
+		// the next purchase goes through.
 		if(loading != null)
 		{
 			return;

@@ -195,6 +195,7 @@ public class summaryinterface : MonoBehaviour {
     }
 
     void Update() {
+        processTvosControls();
     }
 
     /// <summary>

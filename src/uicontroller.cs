@@ -381,6 +381,7 @@ public class uicontroller : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		processTvosControls ();
 	}
 	/// <summary>
 	/// Marks the selected button's text green and the others white. Destroyed buttons compare equal

@@ -196,7 +196,7 @@ public class unlockprogressinterface : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-
+        processTvosControls();
     }
 
     void processTvosControls()
