@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -173,5 +175,111 @@ public class gametests : play
         frames(2);
         Assert.Equal("SCORE : 0", text("score"));
         Assert.Equal("BEST : 10", text("best"));
+    }
+}
+
+public class pausetests : play
+{
+    [Fact]
+    public void the_pause_menu_stops_time_sets_music_and_sensitivity_and_resumes_or_quits()
+    {
+        startGame();
+        frames(100);
+        moveCamera music = Camera.main.GetComponent<moveCamera>();
+        Assert.True(music.driveSong.isPlaying);
+        run("press pause");
+        frames(2);
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(spawner.pauseSpawning);
+        run("press music");
+        Assert.Equal(1, PlayerPrefs.GetInt("mute"));
+        Assert.False(music.driveSong.isPlaying);
+        Assert.Equal("MUSIC OFF", text("music"));
+        run("slide touch 2");
+        Assert.Equal(2, ship.touchSensitivity);
+        run("press reset");
+        Assert.Equal(1, ship.touchSensitivity);
+        run("press continue");
+        frames(5);
+        Assert.Equal(0, Time.timeScale);
+        frames(10);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(spawner.pauseSpawning);
+        Assert.True(find<uicontroller>("canvas").pausedInterface == null);
+        run("press pause");
+        frames(2);
+        run("press quit");
+        frames(1);
+        Assert.Equal("titlescreen", PlayerLoop.activeScene);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void the_remote_pause_button_opens_the_menu_and_the_selected_button_is_green()
+    {
+        startGame();
+        calm();
+        run("button Pause");
+        frames(2);
+        Assert.True(find<uicontroller>("canvas").pausedInterface != null);
+        Assert.Equal(0, Time.timeScale);
+        run("press continue");
+        frames(12);
+        die();
+        frames(1);
+        Assert.Equal(Color.green, named<Text>("end").color);
+        Assert.Equal(Color.white, named<Text>("yes").color);
+    }
+}
+
+public class stagetests : play
+{
+    [Fact]
+    public void stages_last_10_30_and_10_seconds_with_rates_by_level_then_the_skull_boss_comes()
+    {
+        startGame();
+        ship.invicible = true;
+        var seen = new Dictionary<string, int>();
+        var known = new HashSet<GameObject>();
+        var stageStarts = new List<int>();
+        int frame = 0;
+        int stage = -1;
+        while (!spawner.bossMode && frame < 4000)
+        {
+            frames(1);
+            frame++;
+            if (spawner.roundStage != stage && !spawner.pauseSpawning)
+            {
+                stage = spawner.roundStage;
+                stageStarts.Add(frame);
+            }
+            foreach (GameObject e in GameObject.FindGameObjectsWithTag("enemy"))
+            {
+                if (known.Add(e))
+                {
+                    string key = spawner.spawnLevel + " " + e.name.Replace("(Clone)", "");
+                    seen[key] = seen.ContainsKey(key) ? seen[key] + 1 : 1;
+                }
+            }
+        }
+        // The stages and then the boss stage.
+        Assert.Equal(4, stageStarts.Count);
+        Assert.InRange(stageStarts[1] - stageStarts[0], 599, 601);
+        Assert.InRange(stageStarts[2] - stageStarts[1], 1799, 1801);
+        Assert.InRange(stageStarts[3] - stageStarts[2], 599, 601);
+        // Level 0 sends standard enemies every 51 frames, level 1 every 26 with brackets every
+        // 181, level 2 adds skulls.
+        Assert.InRange(seen["0 enemy"], 11, 12);
+        Assert.InRange(seen["1 enemy"], 68, 70);
+        Assert.InRange(seen["1 bracket"], 9, 11);
+        Assert.False(seen.ContainsKey("0 bracket"));
+        Assert.True(seen.ContainsKey("2 skullenemy"));
+        Assert.False(seen.ContainsKey("1 skullenemy"));
+        Assert.Equal(3, spawner.spawnLevel);
+        frames(290);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("bosspiece"));
+        frames(20);
+        Assert.NotEmpty(GameObject.FindGameObjectsWithTag("bosspiece"));
+        Assert.NotNull(named<skullboss>("skullboss"));
     }
 }

@@ -118,16 +118,23 @@ public class play : IDisposable
         }
     }
 
-    // The text of the first active Text of that name, or null when there is none.
-    public static string text(string name)
+    // The first active object of that name (a copy's "(Clone)" left off) with that component.
+    public static T named<T>(string name) where T : class
     {
         foreach (GameObject go in PlayerLoop.objects)
         {
-            if ((go.name == name || go.name == name + "(Clone)") && go.activeInHierarchy && go.GetComponent<Text>() != null)
+            if ((go.name == name || go.name == name + "(Clone)") && go.activeInHierarchy && go.GetComponent<T>() != null)
             {
-                return go.GetComponent<Text>().text;
+                return go.GetComponent<T>();
             }
         }
         return null;
+    }
+
+    // The text shown by the Text of that name, or null when there is none.
+    public static string text(string name)
+    {
+        Text label = named<Text>(name);
+        return label == null ? null : label.text;
     }
 }

@@ -35,7 +35,8 @@ namespace UnityEngine
         // Starts again from nothing: no objects, time at zero, as a fresh player would be.
         public static void Reset()
         {
-            objects.Clear();
+            foreach (GameObject go in objects.ToArray())
+                kill(go);
             destroyQueue.Clear();
             errors.Clear();
             Physics2D.contacts.Clear();
