@@ -45,6 +45,36 @@ public class gametests : play
     }
 
     [Fact]
+    public void the_camera_follows_the_ship_and_shakes_back_to_where_it_was()
+    {
+        startGame();
+        calm();
+        Transform view = Camera.main.transform;
+        Assert.Equal(ship.transform.position.x, view.position.x, 1);
+        Vector3 still = view.position;
+        Camera.main.GetComponent<moveCamera>().DoShake(0.05f);
+        frames(1);
+        Assert.NotEqual(still, view.position);
+        frames(11);
+        Assert.Equal(still, view.position);
+    }
+
+    [Fact]
+    public void the_tutorial_hints_show_in_the_first_five_games_only()
+    {
+        PlayerPrefs.SetInt("tutorial", 4);
+        startGame();
+        Assert.NotNull(named<SpriteRenderer>("dragtutorial"));
+        Assert.NotNull(named<SpriteRenderer>("taptutorial"));
+        frames(340);
+        Assert.Null(named<SpriteRenderer>("dragtutorial"));
+        SceneManager.LoadScene("gamescene");
+        frames(2);
+        Assert.Equal(5, PlayerPrefs.GetInt("tutorial"));
+        Assert.Null(named<SpriteRenderer>("dragtutorial"));
+    }
+
+    [Fact]
     public void the_main_weapon_fires_pooled_bullets_that_return_when_they_leave_the_screen()
     {
         startGame();

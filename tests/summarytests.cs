@@ -37,18 +37,22 @@ public class summarytests : play
         run("press end");
         frames(2);
         Assert.Equal("10000/300000", text("progress"));
+        run("press quit");
+        frames(1);
+        Assert.Equal("titlescreen", PlayerLoop.activeScene);
     }
 
     [Fact]
-    public void the_unlocks_list_shows_every_item_and_sells_the_purchasable_ones()
+    public void the_unlocks_list_shows_every_item_marks_the_new_and_sells_the_purchasable_ones()
     {
-        summaryAfter(0);
+        summaryAfter(160000);
         run("press unlocks");
         frames(120);
         unlockmanager unlocker = find<unlockmanager>("unlockmanager");
         var panels = PlayerLoop.objects.Select(go => go.GetComponent<unlockItemPanel>()).Where(p => p != null).ToList();
         Assert.Equal(unlocker.allUnlockables(), panels.Select(p => p.item));
         Assert.All(panels, p => Assert.Equal(unlocker.isKeyUnlocked(p.item) ? "unlocked" : "locked", p.lockText.GetComponent<Text>().text));
+        Assert.Equal(new[] { unlockmanager.verticalShotWeapon }, panels.Where(p => p.newTextObject.GetComponent<Text>().color.a == 1).Select(p => p.item));
         var forSale = panels.Where(p => p.unlockButton != null).ToList();
         Assert.Equal(unlocker.purchasableUnlockables(), forSale.Select(p => p.item));
         Assert.All(forSale, p => Assert.Equal("unlock now\n$0.99", p.unlockButton.GetComponentInChildren<Text>().text));
