@@ -66,7 +66,7 @@ namespace UnityEngine
         public Color color = Color.white;
         public Vector2 size = new Vector2(1, 1);
 
-        public Bounds bounds { get { return new Bounds { center = transform.position, size = size }; } }
+        public Bounds bounds { get { return new Bounds { size = size }; } }
     }
 
     public class ParticleSystem : Component

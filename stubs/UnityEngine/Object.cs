@@ -61,7 +61,7 @@ namespace UnityEngine
                 go.AddComponent(nt);
             }
             nt.localPosition = t.localPosition;
-            nt.localRotation = t.localRotation;
+            nt.localRot = t.localRot;
             nt.localScale = t.localScale;
             map[source] = go;
             map[t] = nt;
@@ -127,7 +127,6 @@ namespace UnityEngine
             PlayerLoop.objects.Add(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
 
         public bool activeInHierarchy
@@ -333,7 +332,6 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Vector3 localPosition { get { return local; } set { local = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value.normalized; } }
 
         public Vector3 position
         {
@@ -348,7 +346,6 @@ namespace UnityEngine
         }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {

@@ -9,14 +9,14 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float angularVelocity;
-        public float mass = 1;
 
+        // The force of one fixed step on a body of mass 1.
         public void AddForce(Vector2 force)
         {
-            velocity = new Vector2(velocity.x + force.x / mass * Time.fixedDeltaTime, velocity.y + force.y / mass * Time.fixedDeltaTime);
+            velocity = new Vector2(velocity.x + force.x * Time.fixedDeltaTime, velocity.y + force.y * Time.fixedDeltaTime);
         }
 
-        public void AddTorque(float torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
+        public void AddTorque(float torque) { angularVelocity += torque * Time.fixedDeltaTime; }
     }
 
     public class Collider2D : Behaviour

@@ -188,7 +188,6 @@ namespace UnityEngine
         public static float deltaTime;
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
-        public static float time { get { return (float)now; } }
     }
 
     public static class Application
