@@ -130,7 +130,7 @@ public class commands
                 continue;
             }
             Text label = go.GetComponent<Text>();
-            if (label != null && label.text != "")
+            if (label != null && label.text != "" && label.color.a != 0)
             {
                 text.Append(go.name.Replace("(Clone)", "") + ": " + label.text.Replace("\n", " / ") + "\n");
             }
