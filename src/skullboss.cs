@@ -28,6 +28,8 @@ public class skullboss : MonoBehaviour {
 	public GameObject topWeapon;
 	public GameObject bottomWeapon;
 	public GameObject extraWeapon;
+	private GameObject mouthWeapon;
+	private GameObject mouthWeapon2;
 	
 	public GameObject prefabBossExplosion;
 	public GameObject prefabBossDestroyed;
@@ -179,13 +181,13 @@ public class skullboss : MonoBehaviour {
 		rightWeapon.GetComponent<rapidfireweapon>().bulletFrequency = 1f;
 		rightWeapon.GetComponent<rapidfireweapon>().speed = 300f;
 		
-		GameObject threeshot = weapons.activateWeaponTypeOnHolderWithDuration(4, lefteye, 0,false);
+		leftWeapon = weapons.activateWeaponTypeOnHolderWithDuration(4, lefteye, 0,false);
 		
 		yield return new WaitForSeconds(3);
 		
 		rightWeapon.GetComponent<standardWeaponBehaviour>().deActivateWeapon();
 
-		threeshot.GetComponent<standardWeaponBehaviour>().deActivateWeapon();
+		leftWeapon.GetComponent<standardWeaponBehaviour>().deActivateWeapon();
 		
 		skullAnimator.Play("skullbyte");
 		
@@ -203,13 +205,13 @@ public class skullboss : MonoBehaviour {
 		
 		skullAnimator.Play("bite");
 		
-		GameObject mouthWeapon = weapons.activateWeaponTypeOnHolderWithDuration(7, skullJaw, 0, false);
+		mouthWeapon = weapons.activateWeaponTypeOnHolderWithDuration(7, skullJaw, 0, false);
 		
 		bigbulletSpray weaponScript = mouthWeapon.GetComponent<bigbulletSpray>();
 		
 		weaponScript.startingSprayRotation = -50;
 		
-		GameObject mouthWeapon2 = null;
+		mouthWeapon2 = null;
 		
 		if(hardMode)
 		{
@@ -347,6 +349,26 @@ public class skullboss : MonoBehaviour {
 			if(rightWeapon != null)
 			{
 				rightWeapon.GetComponent<standardWeaponBehaviour>().deActivateWeapon();
+			}
+
+			if(leftWeapon != null)
+			{
+				leftWeapon.GetComponent<standardWeaponBehaviour>().deActivateWeapon();
+			}
+
+			if(extraWeapon != null)
+			{
+				extraWeapon.GetComponent<standardWeaponBehaviour>().deActivateWeapon();
+			}
+
+			if(mouthWeapon != null)
+			{
+				mouthWeapon.GetComponent<standardWeaponBehaviour>().deActivateWeapon();
+			}
+
+			if(mouthWeapon2 != null)
+			{
+				mouthWeapon2.GetComponent<standardWeaponBehaviour>().deActivateWeapon();
 			}
 
 			GameCenterContoller gContoller = GameObject.FindGameObjectWithTag("unlockmanager").GetComponent<GameCenterContoller>();

@@ -198,4 +198,20 @@ public class weapontests : play
         Assert.Equal(0, spawner.roundStage);
         Assert.True(Camera.main.GetComponent<moveCamera>().driveSong.isPlaying);
     }
+
+    [Fact]
+    public void a_beaten_hard_skull_boss_stops_every_weapon_it_holds()
+    {
+        startGame();
+        calm();
+        ship.invicible = true;
+        spawner.bossMode = true;
+        spawner.spawnLevel = 10;
+        GameObject boss = bossfight.start(this, spawner.skullBossPrefab);
+        boss.GetComponent<skullboss>().life = 1;
+        GameObject.FindGameObjectWithTag("bosspiece").GetComponent<bosspiece>().life = 0;
+        frames(1);
+        Assert.True(boss == null);
+        Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("weapon"), w => !w.GetComponent<standardWeaponBehaviour>().friendly);
+    }
 }
