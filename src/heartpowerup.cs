@@ -34,6 +34,7 @@ public class heartpowerup : MonoBehaviour {
 				
 				shipScript.powerupAudio.Play ();
 				shipScript.addLife (1);
+				gameObject.SetActive(false);
 				Destroy (gameObject);
 			}
 		}
@@ -51,8 +52,9 @@ public class heartpowerup : MonoBehaviour {
 				
 				shipScript.powerupAudio.Play ();
 				shipScript.addLife (1);
-				// Destroying after the first pickup keeps the life from being added more than
-				// once.
+				// Hiding it after the first pickup keeps the life from being added more than
+				// once, as the destroy waits for the end of the frame.
+				gameObject.SetActive(false);
 				Destroy (gameObject);
 			}
 		}

@@ -30,6 +30,7 @@ public class specialpowerup : MonoBehaviour {
 
 			player.powerupAudio.Play();
 			player.changeSpecial(this.specialType);
+			this.gameObject.SetActive(false);
 			Destroy(this.gameObject);
 		}
 	}
@@ -50,6 +51,7 @@ public class specialpowerup : MonoBehaviour {
 
 			player.powerupAudio.Play();
 			player.changeSpecial(this.specialType);
+			this.gameObject.SetActive(false);
 			Destroy(this.gameObject);
 		}
 	}

@@ -42,6 +42,7 @@ public class superpowerup : MonoBehaviour {
       }
 
       player.powerupAudio.Play();
+      gameObject.SetActive(false);
       Destroy(gameObject);
     }
   }
@@ -65,6 +66,7 @@ public class superpowerup : MonoBehaviour {
       }
 
       player.powerupAudio.Play();
+      gameObject.SetActive(false);
       Destroy(gameObject);
     }
   }

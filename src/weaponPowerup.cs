@@ -32,6 +32,7 @@ public class weaponPowerup : MonoBehaviour {
 
             ship.powerupAudio.Play();
             ship.addWeapon(weaponType, duration);
+            gameObject.SetActive(false);
             Destroy(gameObject);
         }
     }
@@ -51,6 +52,7 @@ public class weaponPowerup : MonoBehaviour {
 
             ship.powerupAudio.Play();
             ship.addWeapon(weaponType, duration);
+            gameObject.SetActive(false);
             Destroy(gameObject);
         }
     }

@@ -66,6 +66,8 @@ public class weapontests : play
         calm();
         powerupspawner pickups = ship.powerUpSpawner.GetComponent<powerupspawner>();
         Vector3 at = ship.transform.position;
+        // Slow frames: several physics steps each, and still one pickup each.
+        Time.timeScale = 3;
         weaponPowerup weapon = place(pickups.standardPowerupPrefab, at).GetComponent<weaponPowerup>();
         weapon.weaponType = 12;
         weapon.duration = 5;
