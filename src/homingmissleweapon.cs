@@ -48,9 +48,7 @@ public class homingmissleweapon : MonoBehaviour {
                 }
                 else
                 {
-                    // Resetting to 180 on every pass means the += 40 step matters only for the
-                    // second missile.
-                    currentAngle = 180;
+                    currentAngle = 180 + 40 * i;
 
                 }
                 

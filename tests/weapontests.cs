@@ -60,6 +60,25 @@ public class weapontests : play
     }
 
     [Fact]
+    public void an_enemy_homing_weapon_fires_its_pair_at_180_and_220_degrees()
+    {
+        startGame();
+        calm();
+        Vector3 at = Camera.main.ViewportToWorldPoint(new Vector3(0.9f, 0.2f, 0));
+        GameObject foe = place(spawner.normalEnemyPrefab, new Vector3(at.x, at.y));
+        find<weaponpooler>("weaponmanager").activateWeaponTypeOnHolderWithDuration(9, foe, 0, false);
+        GameObject[] fired = new GameObject[0];
+        for (int i = 0; i < 30 && fired.Length == 0; i++)
+        {
+            frames(1);
+            fired = GameObject.FindGameObjectsWithTag("bullet").Where(b => !b.GetComponent<bulletbehaviour>().friendly).ToArray();
+        }
+        var headings = fired.Select(b => b.GetComponent<Rigidbody2D>().velocity).Select(v => Math.Round(Math.Atan2(v.y, v.x) * 180 / Math.PI));
+        // 220 degrees reads as -140.
+        Assert.Equal(new double[] { -140, 180 }, headings.OrderBy(h => h));
+    }
+
+    [Fact]
     public void pickups_are_collected_by_touching_the_ship()
     {
         startGame();
