@@ -418,7 +418,7 @@ public class playershipbehaviour : MonoBehaviour
         if (Input.touchCount > 0)
         {
             //if let go
-            if (Input.GetTouch(0).phase == TouchPhase.Ended)
+            if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
             {
                 shipIsMoving = false; //leave
             }
