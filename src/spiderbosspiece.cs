@@ -169,13 +169,12 @@ public class spiderbosspiece : MonoBehaviour {
 		rigidBody.velocity = Vector2.zero;
 		this.polygon.isTrigger = true;
 
-		// Moves 0.2 units per frame regardless of resetSpeed, so the return speed depends on frame
-		// rate.
+		// Moves resetSpeed units per frame, so the return speed depends on frame rate.
 		while(this.transform.localPosition.x != this.originalPosition.x || this.transform.localPosition.y != this.originalPosition.y) {
 
 			yield return null;
 
-			this.transform.localPosition = Vector3.MoveTowards(this.transform.localPosition,originalPosition, 0.2f);	
+			this.transform.localPosition = Vector3.MoveTowards(this.transform.localPosition,originalPosition, this.resetSpeed);	
 		}
 
 		rigidBody.velocity = Vector2.zero;
