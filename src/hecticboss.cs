@@ -37,7 +37,7 @@ public class hecticboss : MonoBehaviour {
 		userInterface = GameObject.FindGameObjectWithTag("canvas").GetComponent<uicontroller>();
 		userInterface.addBossHealthBar();
 
-		destination = new Vector2(Random.Range(1.85f,4.77f),Random.Range(-2,2));
+		destination = new Vector2(Random.Range(1.85f,4.77f),Random.Range(-2f,2f));
 
 		weapons = GameObject.FindWithTag("weaponmanager").GetComponent<weaponpooler>();
 		topWeapon = weapons.activateWeaponTypeOnHolderWithDuration(8,topEye,0f,false);
@@ -58,7 +58,7 @@ public class hecticboss : MonoBehaviour {
 			transform.position = Vector2.MoveTowards(transform.position, destination, step);
 		} else {
 			Vector3 bossPosition = Camera.main.ViewportToWorldPoint(new Vector3(Random.Range(0.6f,0.9f),0));
-			destination = new Vector2(bossPosition.x,Random.Range(-2,2));
+			destination = new Vector2(bossPosition.x,Random.Range(-2f,2f));
 		}
 	}
 

@@ -75,7 +75,7 @@ public class skullboss : MonoBehaviour {
 		
 		
 		
-		destination = new Vector2(Random.Range(1.85f, 4.77f), Random.Range(-2,2));
+		destination = new Vector2(Random.Range(1.85f, 4.77f), Random.Range(-2f,2f));
 		
 		setupChildren();
 		
@@ -413,7 +413,7 @@ public class skullboss : MonoBehaviour {
 			transform.position = Vector2.MoveTowards(transform.position, destination, step);
 		}else{
 			Vector3 somePoint = Camera.main.ViewportToWorldPoint(new Vector3(Random.Range(0.6f,0.9f),0,0));
-			destination = new Vector2(somePoint.x, Random.Range(-2,2));
+			destination = new Vector2(somePoint.x, Random.Range(-2f,2f));
 		}
 	}
 }

@@ -67,7 +67,7 @@ public class spiderboss : MonoBehaviour {
 		// Must run before any phase starts, since every phase walks the pieces list.
 		setupChildren();
 
-		destination = new Vector2(Random.Range(1.85f,4.77f),Random.Range(-2,2));
+		destination = new Vector2(Random.Range(1.85f,4.77f),Random.Range(-2f,2f));
 
 		GameObject weaponManager = GameObject.FindWithTag("weaponmanager");
 		weapons = weaponManager.GetComponent<weaponpooler>();
@@ -114,10 +114,9 @@ public class spiderboss : MonoBehaviour {
 			float step = (7) * Time.deltaTime;
 			transform.position = Vector2.MoveTowards(transform.position, destination, step);
 		} else {
-			// New x is 60% to 90% across the screen; the int overload of Random.Range gives y as
-			// -2, -1, 0 or 1.
+			// New x is 60% to 90% across the screen, and y is anywhere from -2 to 2.
 			Vector3 bossPosition = Camera.main.ViewportToWorldPoint(new Vector3(Random.Range(0.6f,0.9f),0));
-			destination = new Vector2(bossPosition.x,Random.Range(-2,2));
+			destination = new Vector2(bossPosition.x,Random.Range(-2f,2f));
 		}
 	}
 
