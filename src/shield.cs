@@ -76,25 +76,25 @@ public class shield : MonoBehaviour {
 	
 	private void OnTriggerEnter2D(Collider2D col) {
 
-		if((col).gameObject.tag == "bullet") {
-			var bulbehave = (col).gameObject.GetComponent<bulletbehaviour>();
+		if(col.gameObject.tag == "bullet") {
+			var bulbehave = col.gameObject.GetComponent<bulletbehaviour>();
 			// Only enemy bullets are turned: marked friendly, tinted green and sent back at
 			// reversed velocity, so a bullet is reflected at most once.
 			if(!bulbehave.friendly) {
 				bulbehave.friendly = true;
-				(col).gameObject.GetComponent<SpriteRenderer>().color = Color.green;
-				(col).gameObject.GetComponent<Rigidbody2D>().velocity = -(col).gameObject.GetComponent<Rigidbody2D>().velocity;
+				col.gameObject.GetComponent<SpriteRenderer>().color = Color.green;
+				col.gameObject.GetComponent<Rigidbody2D>().velocity = -col.gameObject.GetComponent<Rigidbody2D>().velocity;
 			}
 		}
 		
-		if((col).gameObject.tag == "enemy") {
-			enemy enemy = (col).gameObject.GetComponent<enemy>();
+		if(col.gameObject.tag == "enemy") {
+			enemy enemy = col.gameObject.GetComponent<enemy>();
 			enemy.life = 0;
 		}
 		
-		if((col).gameObject.tag == "bosspiece") {
+		if(col.gameObject.tag == "bosspiece") {
 			
-			bosspiece bossp = (col).gameObject.GetComponent<bosspiece>();
+			bosspiece bossp = col.gameObject.GetComponent<bosspiece>();
 
 			if(bossp != null)
 			{
@@ -102,16 +102,16 @@ public class shield : MonoBehaviour {
 					bossp.life = 0;
 				}
 			}
-			else if(((col).gameObject.GetComponent<spiderbosspiece>()))
+			else if(col.gameObject.GetComponent<spiderbosspiece>())
 			{
-				spiderbosspiece spiderbossp = (col).gameObject.GetComponent<spiderbosspiece>();
+				spiderbosspiece spiderbossp = col.gameObject.GetComponent<spiderbosspiece>();
 				if(!spiderbossp.dead) {
 					spiderbossp.life = 0;
 				}
 			}
-			else if(((col).gameObject.GetComponent<hecticbosspiece>()))
+			else if(col.gameObject.GetComponent<hecticbosspiece>())
 			{
-				hecticbosspiece hecticbossp = (col).gameObject.GetComponent<hecticbosspiece>();
+				hecticbosspiece hecticbossp = col.gameObject.GetComponent<hecticbosspiece>();
 				if(!hecticbossp.dead) {
 					hecticbossp.life = 0;
 				}
