@@ -40,7 +40,7 @@ public class bosspiece : MonoBehaviour {
         originalPosition = transform.localPosition;
         rigidBody = GetComponent<Rigidbody2D>();
         polygon = GetComponent<PolygonCollider2D>();
-        lookPosition = new Vector3(-transform.right.x, (float)Random.Range(-10, 10), 0);
+        lookPosition = new Vector3(-transform.right.x, Random.Range(-10, 10), 0);
         GameObject child = transform.GetChild(0).gameObject;
         childSprite = child.GetComponent<SpriteRenderer>();
         animController = child.GetComponent<Animator>();
@@ -180,7 +180,7 @@ public class bosspiece : MonoBehaviour {
         transform.rotation = new Quaternion(0, 0, targetRotation.z, targetRotation.w);
         // Fires along -right with a random force from 500 to 649, since Random.Range excludes its
         // int upper bound.
-        rigidBody.AddForce(-transform.right * (float)Random.Range(500, 650));
+        rigidBody.AddForce(-transform.right * Random.Range(500, 650));
     }
 
    

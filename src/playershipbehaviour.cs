@@ -10,7 +10,7 @@ public class playershipbehaviour : MonoBehaviour
 {
     public bool shipIsMoving = false;
     private GameObject mainWeapon;
-    public List<UnityEngine.GameObject> currentWeapons = new List<UnityEngine.GameObject>();
+    public List<GameObject> currentWeapons = new List<GameObject>();
     public GameObject prefabDied;
     public GameObject explosionObject;
     public GameObject spriteObject;
@@ -359,9 +359,9 @@ public class playershipbehaviour : MonoBehaviour
                 if (t.phase == TouchPhase.Began)
                 {
                     //Slight update to use screen points instead of coordinates
-                    Vector3 pointX = UnityEngine.Camera.main.ScreenToWorldPoint(t.position);
+                    Vector3 pointX = Camera.main.ScreenToWorldPoint(t.position);
                     Vector3 mid
-                            = UnityEngine.Camera.main.ViewportToWorldPoint(
+                            = Camera.main.ViewportToWorldPoint(
                                     new Vector3(0.65f, 0, 0));
                     // A touch that begins in the right 35% of the screen triggers the special.
                     // Only the first beginning touch is checked, because of the break.
@@ -438,7 +438,7 @@ public class playershipbehaviour : MonoBehaviour
 
             //Slight update to use screen points instead of coordinates
             Vector3 mid
-                    = UnityEngine.Camera.main.ViewportToWorldPoint(
+                    = Camera.main.ViewportToWorldPoint(
                             new Vector3(0.65f, 0, 0));
             // Mouse clicks use the same right-35% region for the special as touches do.
             if (point.x > mid.x)
