@@ -103,16 +103,14 @@ public class summaryinterface : MonoBehaviour {
     void startProgressAnimation() {
         setProgressVariables();
         unlockRankText.GetComponent<Text>().text = "unlock progress - Rank " + currentRank;
-        float progressFloat = (float)currentProgress;
-        setLabels(progressFloat);
+        setLabels(currentProgress);
         runningScoreAnimation = StartCoroutine(animateProgress());
     }
 
     void setLabels(float progressFloat) {
-        float unlockAmountFloat = (float)currentUnlockAmount;
         // A fill of 0 to 1 for the image, e.g. 30 of 120 gives 0.25; an unlock amount of zero
         // gives a non-finite fill.
-        float progressPercentage = progressFloat / unlockAmountFloat;
+        float progressPercentage = progressFloat / currentUnlockAmount;
         progressImage.GetComponent<Image>().fillAmount = progressPercentage;
         int progressInt = (int)progressFloat;
         unlockProgressText.GetComponent<Text>().text = "" + progressInt + "/" + currentUnlockAmount;
@@ -124,15 +122,13 @@ public class summaryinterface : MonoBehaviour {
     /// </summary>
     IEnumerator animateProgress() {
         int newProgress = currentProgress + scoreProgress;
-        float changingCurrentProgress = (float)currentProgress;
-        float scoref = (float)scoreProgress;
+        float changingCurrentProgress = currentProgress;
         // Step per frame, e.g. a score of 300 gives 5 per frame.
-        float addAmount = scoref / 60.0f;
+        float addAmount = scoreProgress / 60.0f;
         // The step covers only the room left in this rank, so hitting the limit still takes 60
         // frames; e.g. 40 of 100 with a score of 300 gives 1 per frame.
         if (scoreProgress + currentProgress > currentUnlockAmount) {
-            float unlockAmountfloat = (float)currentUnlockAmount;
-            addAmount = unlockAmountfloat - changingCurrentProgress;
+            addAmount = currentUnlockAmount - changingCurrentProgress;
             addAmount /= 60.0f;
         }
 
